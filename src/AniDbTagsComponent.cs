@@ -41,13 +41,14 @@ public class AniDbTagsComponent : ComponentBase
                 return;
             }
 
-            paper.OpenComponent<MudTreeView<TreeItemData>>(16);
+            paper.OpenComponent<MudTreeView<string>>(16);
             paper.AddAttribute(17, "Hover", true);
             paper.AddAttribute(18, "Class", "d-flex flex-wrap");
             paper.AddAttribute(19, "Items", TreeItems);
-            paper.AddAttribute(20, "ItemTemplate", (RenderFragment<TreeItemData>)(context => tree =>
+            paper.AddAttribute(20, "ItemTemplate", (RenderFragment<MudBlazor.TreeItemData<string>>)(item => tree =>
             {
-                tree.OpenComponent<MudTreeViewItem<TreeItemData>>(21);
+                var context = (TreeItemData)item;
+                tree.OpenComponent<MudTreeViewItem<string>>(21);
                 tree.AddAttribute(22, "Style", "flex: 1 0 15%;");
                 tree.AddAttribute(23, "Items", context.TreeItems);
                 tree.AddAttribute(24, "Expanded", context.IsExpanded);

@@ -49,7 +49,7 @@ namespace AwcHelper.BlazorShared.Components
             builder.AddAttribute(3, "Class", "pa-0 ma-0");
             builder.AddAttribute(4, "ChildContent", (RenderFragment)(gridBuilder =>
             {
-                gridBuilder.OpenComponent<MudChip>(5);
+                gridBuilder.OpenComponent<MudChip<string>>(5);
                 gridBuilder.AddAttribute(6, "Label", true);
                 gridBuilder.AddAttribute(7, "Size", Size.Large);
                 gridBuilder.AddAttribute(8, "Color", Color.Primary);

@@ -23,7 +23,7 @@ namespace AwcHelper.BlazorShared.Components
             builder.AddAttribute(1, "Spacing", 0);
             builder.AddAttribute(2, "ChildContent", (RenderFragment)(stackBuilder =>
             {
-                stackBuilder.OpenComponent<MudChip>(3);
+                stackBuilder.OpenComponent<MudChip<string>>(3);
                 stackBuilder.AddAttribute(4, "Label", true);
                 stackBuilder.AddAttribute(5, "Size", Size.Large);
                 stackBuilder.AddAttribute(6, "Color", Color.Primary);
@@ -34,7 +34,7 @@ namespace AwcHelper.BlazorShared.Components
                 }));
                 stackBuilder.CloseComponent();
 
-                stackBuilder.OpenComponent<MudList>(11);
+                stackBuilder.OpenComponent<MudList<string>>(11);
                 stackBuilder.AddAttribute(12, "Dense", true);
                 stackBuilder.AddAttribute(13, "Class", "justify-center py-1");
                 stackBuilder.AddAttribute(14, "ChildContent", (RenderFragment)(listBuilder =>
@@ -53,8 +53,8 @@ namespace AwcHelper.BlazorShared.Components
                         listBuilder.AddAttribute(19, "Size", Size.Small);
                         listBuilder.AddAttribute(20, "Color", Color.Primary);
                         listBuilder.AddAttribute(21, "Dense", true);
-                        listBuilder.AddAttribute(22, "Checked", genre.BoxState);
-                        listBuilder.AddAttribute(23, "CheckedChanged",
+                        listBuilder.AddAttribute(22, "Value", genre.BoxState);
+                        listBuilder.AddAttribute(23, "ValueChanged",
                             EventCallback.Factory.Create<bool?>(this, (bool? value) => genre.BoxState = value));
                         listBuilder.AddAttribute(24, "ChildContent", (RenderFragment)(boxBuilder =>
                         {

@@ -27,7 +27,7 @@ public class ExplicitGenresComponent : ComponentBase, IAnimeFilterComponent
         builder.AddAttribute(1, "Spacing", 0);
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(stack =>
         {
-            stack.OpenComponent<MudChip>(3);
+            stack.OpenComponent<MudChip<string>>(3);
             stack.AddAttribute(4, "Label", true);
             stack.AddAttribute(5, "Size", Size.Large);
             stack.AddAttribute(6, "Color", Color.Primary);
@@ -35,7 +35,7 @@ public class ExplicitGenresComponent : ComponentBase, IAnimeFilterComponent
             stack.AddAttribute(8, "ChildContent", (RenderFragment)(chip => chip.AddContent(9, "Explicit Genres")));
             stack.CloseComponent();
 
-            stack.OpenComponent<MudList>(10);
+            stack.OpenComponent<MudList<string>>(10);
             stack.AddAttribute(11, "Dense", true);
             stack.AddAttribute(12, "Class", "justify-center py-1");
             stack.AddAttribute(13, "ChildContent", (RenderFragment)(list =>
@@ -53,10 +53,10 @@ public class ExplicitGenresComponent : ComponentBase, IAnimeFilterComponent
                     list.AddAttribute(18, "Size", Size.Small);
                     list.AddAttribute(19, "Color", Color.Primary);
                     list.AddAttribute(20, "Dense", true);
-                    list.AddAttribute(21, "Checked", genre.BoxState);
+                    list.AddAttribute(21, "Value", genre.BoxState);
                     // Writes straight to the model, so FilterAnime sees the new state the next
                     // time it runs.
-                    list.AddAttribute(22, "CheckedChanged", EventCallback.Factory.Create<bool?>(this, value => genre.BoxState = value));
+                    list.AddAttribute(22, "ValueChanged", EventCallback.Factory.Create<bool?>(this, value => genre.BoxState = value));
                     list.AddAttribute(23, "ChildContent", (RenderFragment)(label => label.AddContent(24, genre.BoxValue)));
                     list.CloseComponent();
                 }

@@ -35,7 +35,7 @@ public class FinishedAiringComponent : ComponentBase, IAnimeFilterComponent
             grid.AddAttribute(8, "Class", "pa-0 ma-0");
             grid.AddAttribute(9, "ChildContent", (RenderFragment)(header =>
             {
-                header.OpenComponent<MudChip>(10);
+                header.OpenComponent<MudChip<string>>(10);
                 header.AddAttribute(11, "Label", true);
                 header.AddAttribute(12, "Size", Size.Large);
                 header.AddAttribute(13, "Color", Color.Primary);

@@ -38,7 +38,7 @@ public partial class ProductionComponent : ComponentBase, IAnimeFilterComponent
         Studio = null;
     }
 
-    private async Task<IEnumerable<string>> SearchProducers(string value)
+    private async Task<IEnumerable<string>> SearchProducers(string value, CancellationToken token)
     {
         // Empty input returns every option, so an open dropdown lists all names.
         if (string.IsNullOrEmpty(value)) return Producers;
@@ -46,13 +46,13 @@ public partial class ProductionComponent : ComponentBase, IAnimeFilterComponent
         return Producers.Where(x => x.Contains(value, StringComparison.InvariantCultureIgnoreCase));
     }
 
-    private async Task<IEnumerable<string>> SearchLicensors(string value)
+    private async Task<IEnumerable<string>> SearchLicensors(string value, CancellationToken token)
     {
         if (string.IsNullOrEmpty(value)) return Licensors;
         return Licensors.Where(x => x.Contains(value, StringComparison.InvariantCultureIgnoreCase));
     }
 
-    private async Task<IEnumerable<string>> SearchStudios(string value)
+    private async Task<IEnumerable<string>> SearchStudios(string value, CancellationToken token)
     {
         if (string.IsNullOrEmpty(value)) return Studios;
         return Studios.Where(x => x.Contains(value, StringComparison.InvariantCultureIgnoreCase));

@@ -55,7 +55,7 @@ namespace AwcHelper.BlazorShared.Components
             builder.AddAttribute(3, "Class", "pa-0 ma-0");
             builder.AddAttribute(4, "ChildContent", (RenderFragment)(grid =>
             {
-                grid.OpenComponent<MudChip>(5);
+                grid.OpenComponent<MudChip<string>>(5);
                 grid.AddAttribute(6, "Label", true);
                 grid.AddAttribute(7, "Size", Size.Large);
                 grid.AddAttribute(8, "Color", Color.Primary);

@@ -27,7 +27,7 @@ public partial class TextComponent : ComponentBase, IAnimeFilterComponent
         builder.AddAttribute(3, "AlignItems", (AlignItems?)AlignItems.Stretch);
         builder.AddAttribute(4, "ChildContent", (RenderFragment)(stack =>
         {
-            stack.OpenComponent<MudChip>(5);
+            stack.OpenComponent<MudChip<string>>(5);
             stack.AddAttribute(6, "Label", true);
             stack.AddAttribute(7, "Size", Size.Large);
             stack.AddAttribute(8, "Color", Color.Primary);

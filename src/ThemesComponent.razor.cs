@@ -37,7 +37,7 @@ public partial class ThemesComponent : ComponentBase, IAnimeFilterComponent
         builder.AddAttribute(1, "Spacing", 0);
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(stack =>
         {
-            stack.OpenComponent<MudChip>(3);
+            stack.OpenComponent<MudChip<string>>(3);
             stack.AddAttribute(4, "Label", true);
             stack.AddAttribute(5, "Size", Size.Large);
             stack.AddAttribute(6, "Color", Color.Primary);
@@ -74,7 +74,7 @@ public partial class ThemesComponent : ComponentBase, IAnimeFilterComponent
         builder.AddAttribute(2, "lg", 4);
         builder.AddAttribute(3, "ChildContent", (RenderFragment)(item =>
         {
-            item.OpenComponent<MudList>(4);
+            item.OpenComponent<MudList<string>>(4);
             item.AddAttribute(5, "Dense", true);
             item.AddAttribute(6, "ChildContent", (RenderFragment)(list =>
             {
@@ -90,10 +90,10 @@ public partial class ThemesComponent : ComponentBase, IAnimeFilterComponent
                     list.AddAttribute(11, "Size", Size.Small);
                     list.AddAttribute(12, "Color", Color.Primary);
                     list.AddAttribute(13, "Dense", true);
-                    list.AddAttribute(14, "Checked", genre.BoxState);
+                    list.AddAttribute(14, "Value", genre.BoxState);
                     // The foreach variable is new on each pass, so each callback updates its own
                     // model.
-                    list.AddAttribute(15, "CheckedChanged", EventCallback.Factory.Create<bool?>(this, value => genre.BoxState = value));
+                    list.AddAttribute(15, "ValueChanged", EventCallback.Factory.Create<bool?>(this, value => genre.BoxState = value));
                     list.AddAttribute(16, "ChildContent", (RenderFragment)(box => box.AddContent(17, genre.BoxValue)));
                     list.CloseComponent();
                 }

@@ -1,0 +1,6 @@
+namespace AwcHelper.Shared.Models;
+
+public class DomainGenre
+{
+    public string Name { get; set; } = "";
+}

@@ -1,0 +1,65 @@
+using AwcHelper.BlazorShared.IComponents;
+using AwcHelper.BlazorShared.Service;
+using AwcHelper.BlazorShared.Services;
+using AwcHelper.Shared.Models;
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
+using MudBlazor.Services;
+
+namespace AwcHelper.BlazorShared.Tests;
+
+/// <summary>
+/// Renders the library's components with MudBlazor and the two services the host app registers.
+/// </summary>
+public abstract class ComponentTest : IAsyncLifetime
+{
+    protected BunitContext Context { get; } = new();
+
+    /// <summary>Where MudBlazor renders the contents of open popovers.</summary>
+    protected IRenderedComponent<MudPopoverProvider> Popovers { get; }
+
+    protected ComponentTest()
+    {
+        Context.Services.AddMudServices();
+        Context.Services.AddSingleton<DateValuesService>();
+        Context.Services.AddSingleton<AniDbTagsService>();
+        Context.JSInterop.Mode = JSRuntimeMode.Loose;
+        Popovers = Context.Render<MudPopoverProvider>();
+    }
+
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    public Task DisposeAsync() => Context.DisposeAsync().AsTask();
+
+    /// <summary>
+    /// Raises a callback of the index-th MudBlazor input of a panel, as the input does when the
+    /// user picks or types a value.
+    /// </summary>
+    protected static Task Change<TInput, TValue>(IRenderedComponent<IComponent> cut, int index, TValue value, string callback = "ValueChanged")
+        where TInput : IComponent
+    {
+        var input = cut.FindComponents<TInput>()[index].Instance;
+        var handler = (EventCallback<TValue>)typeof(TInput).GetProperty(callback)!.GetValue(input)!;
+        return cut.InvokeAsync(() => handler.InvokeAsync(value));
+    }
+
+    protected static void AssertKeeps(IAnimeFilterComponent panel, IEnumerable<DomainAnime> anime, params int[] ids)
+    {
+        Assert.Equal(ids, panel.FilterAnime(anime).Select(a => a.Id));
+    }
+
+    /// <summary>Resets the panel as the host's Reset button does; a reset panel filters nothing.</summary>
+    protected static async Task AssertResetKeepsAll<TPanel>(IRenderedComponent<TPanel> cut, DomainAnime[] anime)
+        where TPanel : IComponent, IAnimeFilterComponent
+    {
+        await cut.InvokeAsync(cut.Instance.ResetComponent);
+        AssertKeeps(cut.Instance, anime, anime.Select(a => a.Id).ToArray());
+    }
+
+    protected static List<DomainGenre> Names(params string[] names)
+    {
+        return names.Select(name => new DomainGenre { Name = name }).ToList();
+    }
+}
