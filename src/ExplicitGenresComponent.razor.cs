@@ -109,11 +109,11 @@ public class ExplicitGenresComponent : ComponentBase, IAnimeFilterComponent
     public IEnumerable<DomainAnime> IncludeGenre(IEnumerable<DomainAnime> anime, string genre)
     {
         // Matches the genre name exactly and is case sensitive.
-        return anime.Where(a => a.Genres.Any(g => g.Name == genre));
+        return anime.Where(a => a.ExplicitGenres.Any(g => g.Name == genre));
     }
 
     public IEnumerable<DomainAnime> ExcludeGenre(IEnumerable<DomainAnime> anime, string genre)
     {
-        return anime.Where(a => !a.Genres.Any(g => g.Name == genre));
+        return anime.Where(a => !a.ExplicitGenres.Any(g => g.Name == genre));
     }
 }

@@ -45,6 +45,24 @@ public abstract class ComponentTest : IAsyncLifetime
         return cut.InvokeAsync(() => handler.InvokeAsync(value));
     }
 
+    /// <summary>Opens the index-th select and clicks the item with the given text, as a user does.</summary>
+    protected async Task Pick<TValue>(IRenderedComponent<IComponent> cut, int index, string item)
+    {
+        var select = cut.FindComponents<MudSelect<TValue>>()[index];
+        await cut.InvokeAsync(() => select.Instance.OpenMenu());
+        Popovers.FindAll(".mud-list-item").First(e => e.TextContent.Trim() == item).Click();
+        Popovers.WaitForAssertion(() => Assert.Empty(Popovers.FindAll(".mud-popover-open")));
+    }
+
+    /// <summary>Clicks the box with the given label; a three-state box goes null, true, false, null.</summary>
+    protected static void Tick(IRenderedComponent<IComponent> cut, string label, int times = 1)
+    {
+        for (var i = 0; i < times; i++)
+        {
+            cut.FindAll("label.mud-checkbox").Single(e => e.TextContent.Trim() == label).QuerySelector("input")!.Change(true);
+        }
+    }
+
     protected static void AssertKeeps(IAnimeFilterComponent panel, IEnumerable<DomainAnime> anime, params int[] ids)
     {
         Assert.Equal(ids, panel.FilterAnime(anime).Select(a => a.Id));
