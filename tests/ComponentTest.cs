@@ -1,6 +1,8 @@
 using AwcHelper.BlazorShared.IComponents;
 using AwcHelper.BlazorShared.Service;
 using AwcHelper.BlazorShared.Services;
+using AngleSharp.Dom;
+using AngleSharp.Html.Dom;
 using AwcHelper.Shared.Models;
 using Bunit;
 using Microsoft.AspNetCore.Components;
@@ -59,8 +61,14 @@ public abstract class ComponentTest : IAsyncLifetime
     {
         for (var i = 0; i < times; i++)
         {
-            cut.FindAll("label.mud-checkbox").Single(e => e.TextContent.Trim() == label).QuerySelector("input")!.Change(true);
+            Click(cut.FindAll("label.mud-checkbox").Single(e => e.TextContent.Trim() == label).QuerySelector("input")!);
         }
+    }
+
+    /// <summary>Clicks a check box or switch: the browser sends the flipped checked state.</summary>
+    protected static void Click(IElement input)
+    {
+        input.Change(!((IHtmlInputElement)input).IsChecked);
     }
 
     protected static void AssertKeeps(IAnimeFilterComponent panel, IEnumerable<DomainAnime> anime, params int[] ids)

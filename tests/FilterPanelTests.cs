@@ -161,25 +161,28 @@ public class FilterPanelTests : ComponentTest
     public async Task ScoreRankPop_hint_opens_with_the_rank_and_popularity_selects_until_closed_with_its_icon()
     {
         var cut = Context.Render<ScoreRankPopComponent>();
-        bool HintOpen() => Popovers.FindAll(".mud-popover-open .mud-alert").Count == 1;
-        Task Open(int select) => cut.InvokeAsync(() => cut.FindComponents<MudSelect<string>>()[select].Instance.OpenMenu());
-        Task Close(int select) => cut.InvokeAsync(() => cut.FindComponents<MudSelect<string>>()[select].Instance.CloseMenu(false));
+        async Task Open(int select, bool hint)
+        {
+            await cut.InvokeAsync(() => cut.FindComponents<MudSelect<string>>()[select].Instance.OpenMenu());
+            Popovers.WaitForAssertion(() => Assert.Single(Popovers.FindAll(".mud-popover-open .mud-list")));
+            Popovers.WaitForAssertion(() => Assert.Equal(hint, Popovers.FindAll(".mud-popover-open .mud-alert").Count == 1));
+        }
+        async Task Close(int select)
+        {
+            await cut.InvokeAsync(() => cut.FindComponents<MudSelect<string>>()[select].Instance.ToggleMenu());
+            Popovers.WaitForAssertion(() => Assert.Empty(Popovers.FindAll(".mud-popover-open")));
+        }
 
-        await Open(0);
-        Assert.False(HintOpen());
+        await Open(0, hint: false);
         await Close(0);
-        await Open(1);
-        Assert.True(HintOpen());
+        await Open(1, hint: true);
         await Close(1);
-        Assert.False(HintOpen());
-        await Open(2);
-        Assert.True(HintOpen());
+        await Open(2, hint: true);
 
         Popovers.Find(".mud-alert .mud-alert-close button").Click();
-        Assert.False(HintOpen());
+        Popovers.WaitForAssertion(() => Assert.Empty(Popovers.FindAll(".mud-popover-open .mud-alert")));
         await Close(2);
-        await Open(1);
-        Assert.False(HintOpen());
+        await Open(1, hint: false);
     }
 
     [Fact]
