@@ -35,6 +35,19 @@ public abstract class ComponentTest : IAsyncLifetime
 
     public Task DisposeAsync() => Context.DisposeAsync().AsTask();
 
+    /// <summary>Renders a filter panel given by its type.</summary>
+    protected (IRenderedComponent<IComponent> Cut, IAnimeFilterComponent Panel) RenderPanel(Type panelType)
+    {
+        IAnimeFilterComponent panel = null!;
+        var cut = Context.Render(builder =>
+        {
+            builder.OpenComponent(0, panelType);
+            builder.AddComponentReferenceCapture(1, component => panel = (IAnimeFilterComponent)component);
+            builder.CloseComponent();
+        });
+        return (cut, panel);
+    }
+
     /// <summary>
     /// Raises a callback of the index-th MudBlazor input of a panel, as the input does when the
     /// user picks or types a value.

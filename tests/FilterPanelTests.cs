@@ -1,8 +1,6 @@
 using AwcHelper.BlazorShared.Components;
-using AwcHelper.BlazorShared.IComponents;
 using AwcHelper.Shared.Models;
 using Bunit;
-using Microsoft.AspNetCore.Components;
 using MudBlazor;
 
 namespace AwcHelper.BlazorShared.Tests;
@@ -36,13 +34,7 @@ public class FilterPanelTests : ComponentTest
     {
         var anime = new[] { Names(ticked), Names(ticked, crossed), Names(crossed), Names() }
             .Select((names, i) => { var a = new DomainAnime { Id = i + 1 }; setNames(a, names); return a; }).ToArray();
-        IAnimeFilterComponent panel = null!;
-        var cut = Context.Render(builder =>
-        {
-            builder.OpenComponent(0, panelType);
-            builder.AddComponentReferenceCapture(1, component => panel = (IAnimeFilterComponent)component);
-            builder.CloseComponent();
-        });
+        var (cut, panel) = RenderPanel(panelType);
 
         Tick(cut, crossed, times: 2);
         AssertKeeps(panel, anime, 1, 4);
@@ -244,13 +236,7 @@ public class FilterPanelTests : ComponentTest
     {
         var anime = new[] { (2011, 4, 6), (2011, 4, 7), (2012, 4, 6), (2011, 5, 6) }
             .Select((d, i) => { var a = new DomainAnime { Id = i + 1 }; setDate(a, new() { Year = d.Item1, Month = d.Item2, Day = d.Item3 }); return a; }).ToArray();
-        IAnimeFilterComponent panel = null!;
-        var cut = Context.Render(builder =>
-        {
-            builder.OpenComponent(0, panelType);
-            builder.AddComponentReferenceCapture(1, component => panel = (IAnimeFilterComponent)component);
-            builder.CloseComponent();
-        });
+        var (cut, panel) = RenderPanel(panelType);
 
         await Pick<int?>(cut, 0, "6");
         AssertKeeps(panel, anime, 1, 3, 4);
