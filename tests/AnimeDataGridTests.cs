@@ -54,6 +54,7 @@ public class AnimeDataGridTests : ComponentTest
     public void Expanded_row_shows_the_details_and_the_anidb_tag_tree_with_weight_icons()
     {
         var anime = new[] { Make(1, "Tagged"), Make(2, "Untagged") };
+        anime[1].Statistics = new();
         var cut = Context.Render<AnimeDataGrid>(parameters => parameters.Add(p => p.Anime, anime).Add(p => p.AniDbAnimeList, AniDb));
 
         foreach (var button in cut.FindAll("tbody tr td:first-child button").ToList())
@@ -73,6 +74,10 @@ public class AnimeDataGridTests : ComponentTest
         Assert.Contains("M12,15.4V6.1", icons["fighting"]);
         Assert.Contains("M12 15.4l-3.76", icons["school"]);
         Assert.Contains("M18 13H6", icons["comedy"]);
+
+        cut.Render(parameters => parameters.Add(p => p.Anime, new[] { anime[1] }));
+        Assert.Empty(cut.FindAll(".mud-treeview-item-content"));
+        Assert.Contains("empty / not fetched", cut.Markup);
     }
 
     [Fact]
