@@ -73,9 +73,9 @@ public partial class BeganAiringBetweenComponent : IAnimeFilterComponent
 	/// <summary>
 	/// Validates the value of the selects
 	/// </summary>
-	/// <param name="yuep">Value of the select (unused)</param>
+	/// <param name="value">Value of the select (unused)</param>
 	/// <returns>The error message, or null if valid</returns>
-	private string? ValidateRange(int? yuep)
+	private string? ValidateRange(int? value)
 	{
 		// An open end is not an error: with either year unset the range is unbounded on that side.
 		if (FromYearValue == null || ToYearValue == null)

@@ -15,7 +15,7 @@ public partial class BooleanComponent : Microsoft.AspNetCore.Components.Componen
     /// <summary>More Than 1 Studio</summary>
     public bool TwoStudios { get; private set; }
     /// <summary>MORE PLAN-TO-WATCH THAN COMPLETED (Excludes currently airing)</summary>
-    public bool morePtwThanCompleted { get; private set; }
+    public bool MorePtwThanCompleted { get; private set; }
     /// <summary>Rank - Popularity at least 1000</summary>
     public bool RankPopDiff { get; private set; }
     /// <summary>Total Duration 16+ Minutes, 1 Genre or Less Including Explicit Genres</summary>
@@ -50,7 +50,7 @@ public partial class BooleanComponent : Microsoft.AspNetCore.Components.Componen
         NoLicensors = false;
         StreamingLicensors = false;
         TwoStudios = false;
-        morePtwThanCompleted = false;
+        MorePtwThanCompleted = false;
         RankPopDiff = false;
         OneGenreOrLess = false;
         ThreeGenresOrMore = false;
@@ -86,10 +86,10 @@ public partial class BooleanComponent : Microsoft.AspNetCore.Components.Componen
         //Licensors -- Streaming Licensors
         if (StreamingLicensors)
         {
-            var yekStrim = new List<string> { "Funimation", "Crunchyroll", "Crunchyroll SC Anime Fund", "Netflix" };
+            var streamingServices = new List<string> { "Funimation", "Crunchyroll", "Crunchyroll SC Anime Fund", "Netflix" };
 
             // Matches are exact, case-sensitive names taken from either producers or licensors.
-            anime = anime.Where(a => a.Producers.Intersect(yekStrim).Any() || a.Licensors.Intersect(yekStrim).Any());
+            anime = anime.Where(a => a.Producers.Intersect(streamingServices).Any() || a.Licensors.Intersect(streamingServices).Any());
         }
 
         //More Than 1 Studio
@@ -99,7 +99,7 @@ public partial class BooleanComponent : Microsoft.AspNetCore.Components.Componen
         }
 
         //MORE PLAN-TO-WATCH THAN COMPLETED (Excludes currently airing)
-        if (morePtwThanCompleted)
+        if (MorePtwThanCompleted)
         {
             // Values[0] of StatusEnum is compared as the finished-airing status, which keeps
             // currently airing entries out of this filter, item 122 and item 140.
