@@ -107,9 +107,7 @@ public class AiredSeasonComponent : ComponentBase, IAnimeFilterComponent
                         foreach (int year in dateValues.YearValues)
                         {
                             options.OpenComponent<MudSelectItem<int?>>(57);
-                            // The cast keeps the item type int? to match the select, so Clearable
-                            // can set YearValue back to null.
-                            options.AddAttribute(58, "Value", (int?)year);
+                            options.AddAttribute(58, "Value", year);
                             options.CloseComponent();
                         }
                     }));

@@ -7,7 +7,6 @@ namespace AwcHelper.BlazorShared.Components;
 
 public partial class BooleanComponent : Microsoft.AspNetCore.Components.ComponentBase, IAnimeFilterComponent
 {
-    // Properties
     /// <summary>No Licensor</summary>
     public bool NoLicensors { get; private set; }
     /// <summary>Licensors -- Streaming Licensors</summary>
@@ -35,7 +34,6 @@ public partial class BooleanComponent : Microsoft.AspNetCore.Components.Componen
     /// <summary>TV Studio - Their Multiple of 13 Checker</summary>
     public bool MultipleThirteen { get; private set; }
 
-    // Methods
     protected override async Task OnInitializedAsync()
     {
         Init();

@@ -100,7 +100,7 @@ namespace AwcHelper.BlazorShared.Components
                 {
                     itemBuilder.OpenComponent<MudTimePicker>(37);
                     itemBuilder.AddAttribute(38, "Margin", Margin.Dense);
-                    itemBuilder.AddAttribute(39, "Mask", (IMask)TimeMask);
+                    itemBuilder.AddAttribute(39, "Mask", TimeMask);
                     // Clearing the typed text does not clear the picker's time by itself, so the
                     // handler resets the picker when its text becomes empty.
                     itemBuilder.AddAttribute(40, "TextChanged",
@@ -128,7 +128,7 @@ namespace AwcHelper.BlazorShared.Components
                 {
                     itemBuilder.OpenComponent<MudTimePicker>(55);
                     itemBuilder.AddAttribute(56, "Margin", Margin.Dense);
-                    itemBuilder.AddAttribute(57, "Mask", (IMask)TimeMask);
+                    itemBuilder.AddAttribute(57, "Mask", TimeMask);
                     itemBuilder.AddAttribute(58, "TextChanged",
                         EventCallback.Factory.Create<string>(this, () => OnTextChanged(endTimePicker)));
                     itemBuilder.AddAttribute(59, "Variant", Variant.Outlined);

@@ -89,8 +89,7 @@ public class FinishedAiringComponent : ComponentBase, IAnimeFilterComponent
                 foreach (int option in options)
                 {
                     select.OpenComponent<MudSelectItem<int?>>(15);
-                    // Cast to int? so the item's type matches MudSelect<int?>.
-                    select.AddAttribute(16, "Value", (int?)option);
+                    select.AddAttribute(16, "Value", option);
                     select.CloseComponent();
                 }
             }));

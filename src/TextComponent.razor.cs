@@ -24,7 +24,7 @@ public partial class TextComponent : ComponentBase, IAnimeFilterComponent
         builder.OpenComponent<MudStack>(0);
         builder.AddAttribute(1, "Spacing", 0);
         builder.AddAttribute(2, "Style", "width:100% !important; gap:6px !important");
-        builder.AddAttribute(3, "AlignItems", (AlignItems?)AlignItems.Stretch);
+        builder.AddAttribute(3, "AlignItems", AlignItems.Stretch);
         builder.AddAttribute(4, "ChildContent", (RenderFragment)(stack =>
         {
             stack.OpenComponent<MudChip<string>>(5);
